@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Plugins.SDKManager
+{
+	public class UpdateDataManager : MonoBehaviour
+	{
+	}
+}
