@@ -11,7 +11,7 @@ public delegate void UpdateFinish ();
 
 public class ClientUpdate
 {
-	public static string ServerUrl = "http://update.example:8001/";
+	public static string ServerUrl = "https://update.example:8001/";
 
 	public static IEnumerator ClientStart (GameObject go, UpdateFinish finish, bool forceUpdate)
 	{
@@ -22,6 +22,7 @@ public class ClientUpdate
 		AppStart.StepLog (null, AppStart.START_STEP_ASSET_UPDATE_SERVERGET_OVER);
 		if (www.error != null) {
 			Debug.LogError ("更新列表加载错误");
+			finish ();
 			yield break;
 		}
 		List<AssetFileDes> files = new List<AssetFileDes> ();
@@ -37,8 +38,9 @@ public class ClientUpdate
 		foreach (AssetFileDes des in files) {
 			www = new WWW (ServerUrl + des.fileName);
 			yield return www;
-			if (www.error != null) {
+			if (www.error != null || Convert.ToHexString (MD5.HashData (www.bytes)) != des.md5.ToUpper ()) {
 				Debug.LogError ("资源下载错误：" + des.fileName);
+				finish ();
 				yield break;
 			}
 			string path = Application.persistentDataPath + "/" + des.fileName;

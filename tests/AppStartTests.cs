@@ -69,11 +69,14 @@ public class AppStartTests
 		File.WriteAllText (server + "/files.txt", "Code/Assembly-CSharp.assetbundle," + Convert.ToHexStringLower (MD5.HashData (bundle)) + "," + bundle.Length + "\n");
 		Boot ();
 		Assert.NotNull (AppStart.MainAssembly.GetType ("com.game.Main"));
-		File.Delete (server + "/Code/Assembly-CSharp.assetbundle");
+		File.WriteAllBytes (server + "/Code/Assembly-CSharp.assetbundle", new byte[40]);
+		Boot ();
+		Assert.Equal (bundle.Length, UpdateView.Instance.totalSize);
+		File.WriteAllText (server + "/files.txt", "Code/Assembly-CSharp.assetbundle,00,0\n");
 		Boot ();
 		Assert.NotNull (AppStart.MainAssembly);
 		File.Delete (server + "/files.txt");
 		Boot ();
-		Assert.Null (AppStart.MainAssembly);
+		Assert.NotNull (AppStart.MainAssembly);
 	}
 }
