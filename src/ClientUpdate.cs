@@ -16,7 +16,7 @@ public class ClientUpdate
 	public static IEnumerator ClientStart (GameObject go, UpdateFinish finish, bool forceUpdate)
 	{
 		AppStart.StepLog (null, AppStart.START_STEP_ASSET_UPDATE_START);
-		AppStart.StepLog (null, AppStart.START_STEP_ASSSET_UPDATE_SERVERGET_START);
+		AppStart.StepLog (null, AppStart.START_STEP_ASSET_UPDATE_SERVERGET_START);
 		WWW www = new WWW (ServerUrl + "files.txt");
 		yield return www;
 		AppStart.StepLog (null, AppStart.START_STEP_ASSET_UPDATE_SERVERGET_OVER);

@@ -11,7 +11,7 @@ namespace com.game.start
 	{
 		public const ushort START_STEP_SET_SDKTYPE = 8001;
 		public const ushort START_STEP_ASSET_UPDATE_START = 8002;
-		public const ushort START_STEP_ASSSET_UPDATE_SERVERGET_START = 8003;
+		public const ushort START_STEP_ASSET_UPDATE_SERVERGET_START = 8003;
 		public const ushort START_STEP_ASSET_UPDATE_SERVERGET_OVER = 8004;
 		public const ushort START_STEP_ASSET_UPDATED = 8005;
 		private const string CODE_FILE_NAME = "Code/Assembly-CSharp.assetbundle";
